@@ -1,6 +1,5 @@
 using UnityEngine;
 using engine;
-using MsgPack.Serialization;
 
 namespace Assets.Scripts.Game.Core
 {

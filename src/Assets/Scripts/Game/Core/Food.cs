@@ -1,9 +1,7 @@
 using engine;
-using PathologicalGames;
 using System;
 using UnityEngine;
 using DG.Tweening;
-using MsgPack.Serialization;
 
 namespace Assets.Scripts.Game.Core
 {

@@ -62,13 +62,14 @@ public class Scene
         playerObject.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
         var player = playerObject.AddComponent<Player>();
         player._bodySpriteRenderer = AddSprite(playerObject, "Sprite", Vector3.zero, Blank(40, 40));
-        foreach (string part in new[] { "Body", "EatFood" })
+        Func<string, GameObject> box = name =>
         {
-            GameObject child = Child(playerObject, part, Vector3.zero);
+            GameObject child = Child(playerObject, name, Vector3.zero);
             child.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
-        }
-        playerObject.transform.Find("Body").gameObject.AddComponent<Player_Collision>();
-        playerObject.transform.Find("EatFood").gameObject.AddComponent<Player_EatFood>();
+            return child;
+        };
+        box("Body").AddComponent<Player_Collision>();
+        box("EatFood").AddComponent<Player_EatFood>();
         GameObject faces = Child(playerObject, "Faces", Vector3.zero);
         GameObject fire = Child(playerObject, "Fire", Vector3.zero);
         foreach (string name in new[] { "F1", "F2", "F3", "F4" })
@@ -107,8 +108,9 @@ public class Scene
     {
         Prefab("LiuXing", go =>
         {
-            go.AddComponent<LiuXing>()._spriteRenderer = go.AddComponent<SpriteRenderer>();
-            go.GetComponent<SpriteRenderer>().sprite = Blank(60, 6);
+            SpriteRenderer renderer = go.AddComponent<SpriteRenderer>();
+            renderer.sprite = Blank(60, 6);
+            go.AddComponent<LiuXing>()._spriteRenderer = renderer;
         });
         Prefab("CircleGroundLine", go =>
         {

@@ -110,13 +110,9 @@ namespace UnityEngine
                 return default(T);
             }
             T found = GetComponent<T>();
-            foreach (Transform child in transform._children)
+            for (int i = 0; found == null && i < transform._children.Count; i++)
             {
-                if (found != null)
-                {
-                    break;
-                }
-                found = child.GetComponentInChildren<T>();
+                found = transform._children[i].GetComponentInChildren<T>();
             }
             return found;
         }

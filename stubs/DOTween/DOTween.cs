@@ -85,7 +85,7 @@ namespace DG.Tweening
             return new Tweener(duration, () =>
             {
                 float from = target.position.y;
-                return k => { Vector3 p = target.position; p.y = from + (endValue - from) * k; target.position = p; };
+                return k => { Vector3 p = target.position; p.y = Mathf.Lerp(from, endValue, k); target.position = p; };
             });
         }
 
@@ -94,7 +94,7 @@ namespace DG.Tweening
             return new Tweener(duration, () =>
             {
                 float from = target.orthographicSize;
-                return k => target.orthographicSize = from + (endValue - from) * k;
+                return k => target.orthographicSize = Mathf.Lerp(from, endValue, k);
             });
         }
 
@@ -103,7 +103,7 @@ namespace DG.Tweening
             return new Tweener(duration, () =>
             {
                 float from = target.color.a;
-                return k => { Color c = target.color; c.a = from + (endValue - from) * k; target.color = c; };
+                return k => { Color c = target.color; c.a = Mathf.Lerp(from, endValue, k); target.color = c; };
             });
         }
 

@@ -192,6 +192,18 @@ public class GameTests
         Wait(0.2f);
         Assert.NotEqual(pos, Pos);
         Near(distance, Dist(end));
+
+        // Too few circles ahead to end a flight on: the meter waits full and the run goes on.
+        NewGame();
+        M._circlesAhead = 2;
+        StartRun();
+        for (int i = 0; i < MainUI.inst._powMax; i++)
+        {
+            MainUI.inst.AddPow();
+        }
+        Wait(3.5f);
+        Assert.False(P._isStartPow);
+        Assert.Same(M.GetCircleByList(0), P._atCirleGround);
     }
 
     [Fact]

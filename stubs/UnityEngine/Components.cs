@@ -64,7 +64,8 @@ namespace UnityEngine
 
         public Bounds bounds
         {
-            get { return new Bounds(transform.position, sprite == null ? Vector3.zero : Vector3.Scale(sprite.bounds.size, transform.lossyScale)); }
+            // As in Unity, a renderer that is not in the active hierarchy has empty bounds.
+            get { return sprite == null || !gameObject.activeInHierarchy ? new Bounds() : new Bounds(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale)); }
         }
     }
 

@@ -19,9 +19,9 @@ namespace Assets.Scripts.Game.Core
         private void Awake()
         {
             inst = this;
-            Hide();
-
             _spriteSize = _bottomBgSpriteRenderer.bounds.size;
+
+            Hide();
         }
 
         public void Hide()

@@ -263,7 +263,8 @@ namespace Assets.Scripts.Game.Core
         public List<Vector3> _powPaths = new List<Vector3>();
         public void StartPow()
         {
-            if (GameManagers.inst.IsRun() == false || _isStartPow)
+            // Short of circles, the flight stops before the last one, so it needs three past this one.
+            if (GameManagers.inst.IsRun() == false || _isStartPow || GameManagers.inst.GetCircleByIndex(_atCirleGround) + 3 >= GameManagers.inst.CircleCount)
             {
                 return;
             }

@@ -39,11 +39,11 @@ static string Describe()
     string text = string.Format("state={0} score={1} power={2} combo={3} player={4} {5}", managers.gameState,
         ui.GetChild("score").asTextField.text, ui.GetChild("pow").asTextField.text, player._comboCnt,
         (Vector2)player._transform.position, !player._gameObject.activeSelf ? "gone" : player._isOuter ? "outside" : "inside");
-    int idx = managers.GetCircleByIndex(player._atCirleGround);
+    int idx = managers.GetCircleIndex(player._atCirleGround);
     if (idx >= 0)
     {
         text += " circle=" + Circle(player._atCirleGround);
-        text += idx + 1 < managers.CircleCount ? " next=" + Circle(managers.GetCircleByList(idx + 1)) : "";
+        text += idx + 1 < managers.CircleCount ? " next=" + Circle(managers.GetCircleAt(idx + 1)) : "";
     }
     return text;
 }

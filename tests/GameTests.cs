@@ -15,7 +15,7 @@ public class GameTests
     static GameManagers M { get { return GameManagers.inst; } }
     static Player P { get { return Player.inst; } }
     static Vector2 Pos { get { return P._transform.position; } }
-    static CircleGroundLine Next { get { return M.GetCircleByList(M.GetCircleByIndex(P._atCirleGround) + 1); } }
+    static CircleGroundLine Next { get { return M.GetCircleAt(M.GetCircleIndex(P._atCirleGround) + 1); } }
 
     static Scene NewGame(bool teachingDone = true)
     {
@@ -83,7 +83,7 @@ public class GameTests
         Tap();
         Wait(2.6f);
         Assert.Equal(GameState.Run, M.gameState);
-        Assert.Same(M.GetCircleByList(0), P._atCirleGround);
+        Assert.Same(M.GetCircleAt(0), P._atCirleGround);
         Assert.False(P._isOuter);
         Near(P._atCirleGround.Radius - P._switchCircleOffSet, Dist(P._atCirleGround));
         Near(M.GetInitCameraOrthoSize(), scene.camera.orthographicSize);
@@ -164,14 +164,14 @@ public class GameTests
     {
         NewGame();
         StartRun();
-        int start = M.GetCircleByIndex(P._atCirleGround);
-        CircleGroundLine end = M.GetCircleByList(start + 10);
+        int start = M.GetCircleIndex(P._atCirleGround);
+        CircleGroundLine end = M.GetCircleAt(start + 10);
         var foods = new List<Food>();
         for (int i = start + 1; i < start + 10; i++)
         {
-            if (M.GetCircleByList(i)._food != null)
+            if (M.GetCircleAt(i)._food != null)
             {
-                foods.Add(M.GetCircleByList(i)._food);
+                foods.Add(M.GetCircleAt(i)._food);
             }
         }
         Assert.NotEmpty(foods);
@@ -203,7 +203,7 @@ public class GameTests
         }
         Wait(3.5f);
         Assert.False(P._isStartPow);
-        Assert.Same(M.GetCircleByList(0), P._atCirleGround);
+        Assert.Same(M.GetCircleAt(0), P._atCirleGround);
     }
 
     [Fact]
@@ -223,7 +223,7 @@ public class GameTests
         Assert.True(P.gameObject.activeSelf);
         Assert.False(GameOverOtherBg.inst._topBgTransform.gameObject.activeSelf);
         StartRun();
-        Assert.Same(M.GetCircleByList(0), P._atCirleGround);
+        Assert.Same(M.GetCircleAt(0), P._atCirleGround);
     }
 
     [Fact]

@@ -94,12 +94,12 @@ namespace Assets.Scripts.Game.Core
             get { return _circles.Count; }
         }
 
-        public int GetCircleByIndex(CircleGroundLine cg)
+        public int GetCircleIndex(CircleGroundLine cg)
         {
             return _circles.IndexOf(cg);
         }
 
-        public CircleGroundLine GetCircleByList(int idx)
+        public CircleGroundLine GetCircleAt(int idx)
         {
             return _circles[idx];
         }
@@ -186,7 +186,7 @@ namespace Assets.Scripts.Game.Core
                 FreeCircle(_circles[0]);
                 _circles.RemoveAt(0);
             }
-            while (_circles.Count - 1 - GetCircleByIndex(player._atCirleGround) < _circlesAhead)
+            while (_circles.Count - 1 - GetCircleIndex(player._atCirleGround) < _circlesAhead)
             {
                 AddCircle();
             }

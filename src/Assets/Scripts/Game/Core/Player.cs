@@ -264,7 +264,7 @@ namespace Assets.Scripts.Game.Core
         public void StartPow()
         {
             // Short of circles, the flight stops before the last one, so it needs three past this one.
-            if (GameManagers.inst.IsRun() == false || _isStartPow || GameManagers.inst.GetCircleByIndex(_atCirleGround) + 3 >= GameManagers.inst.CircleCount)
+            if (GameManagers.inst.IsRun() == false || _isStartPow || GameManagers.inst.GetCircleIndex(_atCirleGround) + 3 >= GameManagers.inst.CircleCount)
             {
                 return;
             }
@@ -275,7 +275,7 @@ namespace Assets.Scripts.Game.Core
             _powPaths.Clear();
             _startCacleCombo = true;
             _player_Fire.SwitchPowStatus();
-            int startCircleIndex = GameManagers.inst.GetCircleByIndex(_atCirleGround) + 1;
+            int startCircleIndex = GameManagers.inst.GetCircleIndex(_atCirleGround) + 1;
             int circleCnt = GameManagers.inst.CircleCount;
             int fintTargetIndex = 0;
             int len = 10;
@@ -289,12 +289,12 @@ namespace Assets.Scripts.Game.Core
             }
             for (int i = startCircleIndex; i < fintTargetIndex; i++)
             {
-                var cg = GameManagers.inst.GetCircleByList(i);
+                var cg = GameManagers.inst.GetCircleAt(i);
                 _powPaths.Add(cg.GetCenterPoint());
                 if (i == fintTargetIndex - 2)
                 {
                     _powEndCircle2 = cg;
-                    _powEndCircle = GameManagers.inst.GetCircleByList(fintTargetIndex - 1);
+                    _powEndCircle = GameManagers.inst.GetCircleAt(fintTargetIndex - 1);
                     _powEndDir = _powEndCircle.GetCenterPoint() - cg.GetCenterPoint();
                     _powEndPos = cg.GetCenterPoint();
                     _powEndPos += _powEndDir.normalized * cg.Radius;

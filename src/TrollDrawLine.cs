@@ -17,8 +17,7 @@ public class TrollDrawLine : MonoBehaviour
 
     private void DrawCircle()
     {
-        Vector2 position;
-        position = new Vector2();
+        Vector2 position = new Vector2();
         // With 10-degree steps this writes 37 points, the last repeating the first; LineRenderer
         // needs at least 37 positions.
         for (int i = 0; i < 360 / m_PerAngle + 1; i++)

@@ -82,8 +82,7 @@ namespace Assets.Scripts.Game.Core
 
 			if(_xqText == null)
 			{
-				GComponent temp = _xqTextTransform.GetComponent<FairyGUI.UIPanel>().ui;
-				_xqText = temp.GetChild("text").asTextField;
+				_xqText = _xqTextTransform.GetComponent<UIPanel>().ui.GetChild("text").asTextField;
 				_xqText.displayObject.graphics.meshRenderer.sortingOrder = 100;
 				_xqText.displayObject.graphics.meshRenderer.sortingLayerName = "Qiu";
 			}

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Game.Core
             _gameObject = gameObject;
             _transform = transform;
             _collider = _transform.GetComponent<CircleCollider2D>();
-            _viewTransform = _transform.Find("View").transform;
+            _viewTransform = _transform.Find("View");
             
         }
 

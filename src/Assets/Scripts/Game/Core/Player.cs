@@ -271,7 +271,6 @@ namespace Assets.Scripts.Game.Core
             Sounds.inst.PlayOneShotSound("UI", "fadeout");
             _isStartPow = true;
             _isMoveCamera = true;
-            int startIdx = _atCirleGround._idx;
             _powPaths.Clear();
             _startCacleCombo = true;
             _player_Fire.SwitchPowStatus();

@@ -21,15 +21,9 @@ namespace Assets.Scripts.Game.Core
             // 获取游戏相机的大小
             _cameraSize = _camera.orthographicSize;
 
-            // 相机视野的大小以高度为准
-            float height = _cameraSize * 2;
-
-            // 手机屏幕的大小
-            var screenSize = new Vector2(_camera.aspect * height, _camera.aspect * height);
             // 背景图的大小
             var spriteSize = _renderer.sprite.bounds.size;
 
-            float h = Screen.height;
             float w = _camera.orthographicSize;
 
             float aspect = Screen.width*1.0f/Screen.height;

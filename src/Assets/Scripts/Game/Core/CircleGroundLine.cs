@@ -90,7 +90,7 @@ namespace Assets.Scripts.Game.Core
 			if(!string.IsNullOrEmpty(text))
 			{
 				// Resetting first keeps the offset from piling up when a pooled piece is reused.
-				_xqTextTransform.localPosition = new Vector3(0, 0, 0);
+				_xqTextTransform.localPosition = Vector3.zero;
 				_xqText.text = text;
 				_xqTextTransform.gameObject.SetActive(true);
 				Vector2 temp1 = _xqTextTransform.localPosition;

@@ -379,7 +379,7 @@ namespace Assets.Scripts.Game.Core
             _powEndCircle2 = null;
             _transform.position = new Vector3(0f, -1f, 0);
             _mainCamera.orthographicSize = 4.5f;
-            _transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+            _transform.rotation = Quaternion.identity;
             var v3 = _mainCamera.transform.position;
             v3.y = 0;
             _mainCamera.transform.position = v3;

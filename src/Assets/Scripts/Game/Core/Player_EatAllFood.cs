@@ -71,7 +71,7 @@ namespace Assets.Scripts.Game.Core
         {
             Vector2 screenPos = food._transform.position;
 
-            // Pulled food scores 40 and adds no power.
+            // Pulled food counts as a combo of 40, which scores 400, and adds no power.
             GameManagers.inst.Show_Score(40, screenPos);
 
             food.Free();

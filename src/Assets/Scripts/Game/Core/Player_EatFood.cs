@@ -25,7 +25,7 @@ namespace Assets.Scripts.Game.Core
             // 显示分数
             Vector2 screenPos = food._transform.position;
 
-            // Food eaten on contact scores 30.
+            // Food eaten on contact counts as a combo of 30, which scores 300.
             GameManagers.inst.Show_Score(30, screenPos);
 
             food.Free();

@@ -327,10 +327,9 @@ public class GameTests
         target.position = new Vector3(3, 1, 2);
         target.rotation = Quaternion.Euler(0, 90, 0);
         var follower = new GameObject("Camera").AddComponent<SmoothFollow>();
-        foreach (var field in new (string, object)[] { ("target", target), ("rotationDamping", 60f), ("heightDamping", 60f) })
-        {
-            typeof(SmoothFollow).GetField(field.Item1, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(follower, field.Item2);
-        }
+        Scene.Set(follower, "target", target);
+        Scene.Set(follower, "rotationDamping", 60f);
+        Scene.Set(follower, "heightDamping", 60f);
         Engine.Step();
         Vector3 pos = follower.transform.position, toTarget = (target.position - pos).normalized, forward = follower.transform.rotation * Vector3.forward;
         Near(-7, pos.x);
